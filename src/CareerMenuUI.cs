@@ -36,8 +36,6 @@ public class CareerMenuUI : MonoBehaviour
 
 	void Start()
 	{
-		// The same enumerator is stopped and restarted on every refresh, so it cannot be rerun
-		// once it finishes; a new boost after that leaves the label at 00:00.
 		boostTimeCoroutine = displayBoostTime();
 
 		// subscribe to events
@@ -94,6 +92,7 @@ public class CareerMenuUI : MonoBehaviour
 		// The boost button unlocks 1800 seconds (30 minutes) after the last rewarded ad, measured
 		// in Time.time since app start.
 		StopCoroutine(boostTimeCoroutine);
+		boostTimeCoroutine = displayBoostTime();
 		StartCoroutine(boostTimeCoroutine);
 	}
 
