@@ -13,7 +13,7 @@ public class Idnet
 		public string Nickname;
 		internal Dictionary<string, object> save = new Dictionary<string, object>();
 
-		public static User Current { get; internal set; }
+		public static User Current { get; set; } // the host sets null for a new launch
 
 		public static bool LoggedIn() { return Current != null; }
 	}
