@@ -80,7 +80,7 @@ public class BloodManager : MonoBehaviour {
     /// </summary>
     Vector3 getRandomOffset(Vector3 BackDirection)
     {
-        Vector3 right = new Vector3(BackDirection.z, BackDirection.y, -BackDirection.x);
+        Vector3 right = new Vector3(BackDirection.y, -BackDirection.x, BackDirection.z);
 
         Vector3 sideOffset = UnityEngine.Random.Range(-maxOffsetDistanceSide, maxOffsetDistanceSide) * right;
         Vector3 backOffset = UnityEngine.Random.Range(0f, maxOffsetDistanceBack) * BackDirection;

@@ -8,8 +8,18 @@ public class DisableOnPlatform : MonoBehaviour {
     // Use this for initialization
     void Awake()
     {
-        // Deactivates the object whenever Android is ticked, before any Start on it runs.
-        if (Android)
+        // Deactivates the object when the platform it runs on is ticked, before any Start on it runs.
+        bool disable = false;
+#if UNITY_ANDROID
+        disable = Android;
+#elif UNITY_IOS
+        disable = iOS;
+#elif UNITY_WEBGL
+        disable = WebGL;
+#elif UNITY_WEBPLAYER
+        disable = WebPlayer;
+#endif
+        if (disable)
             gameObject.SetActive(false);
     }
 }

@@ -133,12 +133,12 @@ public class IdNetLogin : MonoBehaviour
 	{
 		Debug.Log("Loading all PlayerPrefs...");
 
-		// The zero check below runs before the async Get has written Coins, so it tests the old
-		// local value, and the callback may overwrite it afterwards.
-		loadInt(PlayerPrefsManager.Coins);
-		// Starting coins
-		if(PlayerPrefs.GetInt(PlayerPrefsManager.Coins) == 0)
-			PlayerPrefsManager.SetInt(PlayerPrefsManager.Coins, 5000);
+		loadInt(PlayerPrefsManager.Coins, () =>
+		{
+			// Starting coins, once the saved value has arrived
+			if(PlayerPrefs.GetInt(PlayerPrefsManager.Coins) == 0)
+				PlayerPrefsManager.SetInt(PlayerPrefsManager.Coins, 5000);
+		});
 
 		loadInt(PlayerPrefsManager.CurrentBadgeId);
 		loadInt(PlayerPrefsManager.LastCompletedLevel);
@@ -167,12 +167,12 @@ public class IdNetLogin : MonoBehaviour
 		}
 	}
 
-	void loadInt(string name)
+	void loadInt(string name, Action loaded = null)
 	{
 		Idnet.I.Get<int>(name, (keyValuePair, getException) =>
 		{
-			// A failed Get writes 0, which replaces whatever was saved locally.
-			int value = 0;
+			// A failed Get keeps the value saved locally.
+			int value = PlayerPrefs.GetInt(name);
 
 			if (getException != null)
 			{
@@ -184,6 +184,8 @@ public class IdNetLogin : MonoBehaviour
             }
 			
 			PlayerPrefs.SetInt(name, value);
+			if (loaded != null)
+				loaded();
 		});
 	}
 
@@ -191,7 +193,7 @@ public class IdNetLogin : MonoBehaviour
 	{
 		Idnet.I.Get<float>(name, (keyValuePair, getException) =>
 		{
-			float value = 0;
+			float value = PlayerPrefs.GetFloat(name);
 
 			if (getException != null)
 			{
@@ -210,8 +212,8 @@ public class IdNetLogin : MonoBehaviour
 	{
 		Idnet.I.Get<string>(name, (keyValuePair, getException) =>
 		{
-			// A failed Get stores an empty string, for example for the equipped gun list.
-			string value = string.Empty;
+			// A failed Get keeps the string saved locally, for example the equipped gun list.
+			string value = PlayerPrefs.GetString(name);
 
 			if (getException != null)
 			{

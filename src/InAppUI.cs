@@ -29,6 +29,8 @@ public class InAppUI : MonoBehaviour
 		adAvailable = true;
 #elif UNITY_ANDROID
 		adAvailable = FuseSDK.ZoneHasRewarded(MyFuse.AndroidRewarded);
+#elif UNITY_IPHONE
+		adAvailable = FuseSDK.ZoneHasRewarded(MyFuse.IosRewarded);
 #elif UNITY_WEBGL
 		adAvailable = true;
 #endif
@@ -105,6 +107,7 @@ public class InAppUI : MonoBehaviour
 
 	private bool checkPackageAppIsPresent (string package){
 	 
+#if UNITY_ANDROID && !UNITY_EDITOR
 	     AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 	     AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
 	     AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
@@ -118,6 +121,7 @@ public class InAppUI : MonoBehaviour
 	             return true;
 	         }
 	     }
+#endif
 	     return false; 
 	}
 }

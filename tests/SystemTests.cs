@@ -71,6 +71,7 @@ public class SystemTests : GameTest
 	{
 		int value = -1;
 		Idnet.I.Get<int>(key, (pair, e) => value = e == null ? pair.Value : -1);
+		Host.Frame();
 		return value;
 	}
 
@@ -78,7 +79,8 @@ public class SystemTests : GameTest
 	public void OnlineSave_PromptsRegistration_GivesStartingCoins_KeepsChangesOnline()
 	{
 		Game();
-		PlayerPrefs.SetInt(PlayerPrefsManager.Coins, 1234);
+		PlayerPrefs.SetInt(PlayerPrefsManager.Coins, 0);
+		PlayerPrefs.SetString(PlayerPrefsManager.Guns.equipedGuns, "0,1");
 		IdNetLogin login = Login();
 		Text welcome = Get<Text>(login, "welcomeText");
 		Assert.Equal("Login to use online save", welcome.text);
@@ -91,7 +93,9 @@ public class SystemTests : GameTest
 
 		login.btn_OnlineSave();
 		Assert.False(login.gameObject.activeSelf);
+		Host.Frame();
 		Assert.Equal(5000, PlayerPrefs.GetInt(PlayerPrefsManager.Coins));
+		Assert.Equal("0,1", PlayerPrefs.GetString(PlayerPrefsManager.Guns.equipedGuns));
 		PlayerPrefsManager.AddInt(PlayerPrefsManager.Coins, 10);
 		Assert.Equal(5010, Online(PlayerPrefsManager.Coins));
 	}
@@ -104,17 +108,21 @@ public class SystemTests : GameTest
 		Idnet.I.Set(PlayerPrefsManager.Coins, 777);
 		Idnet.I.Set(PlayerPrefsManager.LastCompletedLevel, 4);
 		Idnet.User.Current = null;
+		PlayerPrefs.SetInt(PlayerPrefsManager.TotalScore, 50);
 
 		IdNetLogin login = Login();
 		Assert.Equal("Welcome Player", Get<Text>(login, "welcomeText").text);
 		login.btn_LocalSave();
 		Assert.False(login.gameObject.activeSelf);
-		PlayerPrefsManager.AddInt(PlayerPrefsManager.Coins, 5);
+		PlayerPrefsManager.SetInt(PlayerPrefsManager.Coins, 0);
 		Assert.Equal(777, Online(PlayerPrefsManager.Coins));
 
 		login.btn_OnlineSave();
+		Host.Frame();
 		Assert.Equal(777, PlayerPrefs.GetInt(PlayerPrefsManager.Coins));
+		Assert.Equal(777, Online(PlayerPrefsManager.Coins));
 		Assert.Equal(4, PlayerPrefs.GetInt(PlayerPrefsManager.LastCompletedLevel));
+		Assert.Equal(50, PlayerPrefs.GetInt(PlayerPrefsManager.TotalScore));
 	}
 
 	[Fact]
@@ -210,7 +218,7 @@ public class SystemTests : GameTest
 		Assert.Equal(2, temp.childCount);
 		Transform s = temp.GetChild(0), b = temp.GetChild(1);
 		Assert.InRange(s.position.x, 3f, 3.7f);
-		Assert.Equal(4f, s.position.y);
+		Assert.InRange(s.position.y, 3.8f, 4.2f);
 		Assert.Equal(0f, s.position.z);
 		Assert.InRange(s.eulerAngles.z, 0f, 360f);
 		Assert.Contains(s.GetComponent<SpriteRenderer>().sprite, splats);

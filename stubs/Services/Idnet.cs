@@ -1,5 +1,6 @@
 // Stand-in of the ID.net SDK: sign-up, login with a token saved in PlayerPrefs, and each user's
-// online save, kept in memory for the run. Callbacks answer at once.
+// online save, kept in memory for the run. Callbacks answer at once, but Get's, which answers on
+// the next frame with the value saved when it was asked, as a web request would.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -55,10 +56,15 @@ public class Idnet
 	public void Get<T>(string key, Action<KeyValuePair<string, T>, Exception> callback)
 	{
 		object value = null;
+		Action answer;
 		if (User.Current == null || !User.Current.save.TryGetValue(key, out value))
-			callback(new KeyValuePair<string, T>(key, default(T)), new KeyNotFoundException(key));
+			answer = () => callback(new KeyValuePair<string, T>(key, default(T)), new KeyNotFoundException(key));
 		else
-			callback(new KeyValuePair<string, T>(key, (T)Convert.ChangeType(value, typeof(T))), null);
+		{
+			var pair = new KeyValuePair<string, T>(key, (T)Convert.ChangeType(value, typeof(T)));
+			answer = () => callback(pair, null);
+		}
+		Host.nextFrame.Add(answer);
 	}
 
 	public void Set(string key, object value)
