@@ -71,7 +71,11 @@ public class CareerMenuUI : MonoBehaviour
 
 	private void cachRewardedAd()
     {
+#if UNITY_IPHONE
+		FuseSDK.PreloadAdForZoneID(MyFuse.IosRewarded);
+#else
 		FuseSDK.PreloadAdForZoneID(MyFuse.AndroidRewarded);
+#endif
     }
 
 	/// <summary>
