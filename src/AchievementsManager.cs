@@ -26,8 +26,8 @@ public class AchievementsManager : MonoBehaviour {
 
         SubmitAchievement(PlayerPrefsManager.Achievements.Consumable, PlayerPrefsManager.Achievements.Consumable_code);
 
-        float progress2 = PlayerPrefs.GetInt(PlayerPrefsManager.Guns.lastUnlockedGunID);
-        setAchievementProgress(PlayerPrefsManager.Achievements.BuyAllGuns, PlayerPrefsManager.Achievements.BuyAllGuns_code, (progress2 / GunsList.instance.getLastGunID() * 100));
+        float gunsProgress = PlayerPrefs.GetInt(PlayerPrefsManager.Guns.lastUnlockedGunID);
+        setAchievementProgress(PlayerPrefsManager.Achievements.BuyAllGuns, PlayerPrefsManager.Achievements.BuyAllGuns_code, (gunsProgress / GunsList.instance.getLastGunID() * 100));
 
         SubmitAchievement(PlayerPrefsManager.Achievements.FirstUpgrade, PlayerPrefsManager.Achievements.FirstUpgrade_code);
         bool hasAGun = GunsList.instance.getDroppableGunsQte() > 0;
