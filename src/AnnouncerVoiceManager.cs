@@ -34,10 +34,9 @@ public class AnnouncerVoiceManager : MonoBehaviour {
     /// in a row.
     /// </summary>
     int pickRandom(int from, int to, int otherThan = -1) {
-        int a = to - from;
         // With a single clip, return it directly; otherwise the loop below could never find a
         // different index.
-        if (a <= 0)
+        if (to - from <= 0)
             return from;
 
         // The integer overload of Random.Range excludes its upper bound, hence the + 1.
