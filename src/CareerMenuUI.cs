@@ -53,7 +53,7 @@ public class CareerMenuUI : MonoBehaviour
 		var currentGunID = PlayerPrefs.GetInt(PlayerPrefsManager.Guns.lastUnlockedGunID);
 
 		// should be 0.xx -> xx%
-		var v = (float)currentGunID / (float)guncount;
+		var v = (float)currentGunID / guncount;
 		// Scrollbar value runs from 1 at the top down, and the extra 10% of v pushes further
 		// toward the newest gun; e.g. gun 5 of 10 gives v = 0.5 and value 1 - 0.5 - 0.05 = 0.45.
 		gunsScrollbar.value = 1 - v - (0.1f * v);
@@ -114,7 +114,7 @@ public class CareerMenuUI : MonoBehaviour
 			secondsLeft = GameManager.instance.lastRewardedAdWatched + 1800 - Time.time;
 		}
 
-		txtBoostTime.text = string.Format("00:00");
+		txtBoostTime.text = "00:00";
 	}
 
 	public void btn_GO()
